@@ -1,0 +1,84 @@
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Web;
+namespace Dalledex.TrayApiClient
+{
+    public class Class1
+    {
+        public Class1()
+        {
+        }
+    }
+    public class NullDateTimeConverter : Newtonsoft.Json.Converters.DateTimeConverterBase
+    {
+        private string format;
+        public NullDateTimeConverter()
+        {
+        }
+        public NullDateTimeConverter(string format)
+        {
+            this.format = format;
+        }
+
+        /// <summary>
+        /// Reads any value as a date. Null, text shorter than 10 characters and the all-zero dates
+        /// "0000-00-00" and "0000-00-00 00:00:00" all become DateTime.MinValue instead of failing.
+        /// </summary>
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.Value == null)
+            {
+                return DateTime.MinValue;
+            }
+
+            var dateValue = reader.Value.ToString();
+            if (dateValue.Length < 10)
+            {
+                return DateTime.MinValue;
+            }
+
+            if (dateValue == "0000-00-00")
+            {
+                return DateTime.MinValue;
+            }
+
+            if (dateValue == "0000-00-00 00:00:00")
+            {
+                return DateTime.MinValue;
+            }
+
+            // Any other text is parsed with the invariant culture, so a malformed value throws
+            // FormatException out of deserialization.
+            return DateTime.Parse(reader.Value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// DateTime.MinValue is the "no date" marker. It is written as JSON null, and that happens
+        /// even under NullValueHandling.Ignore, because the property itself is not null.
+        /// </summary>
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            var dateValue = (DateTime)value;
+            if (dateValue == DateTime.MinValue)
+            {
+                writer.WriteNull();
+                return;
+            }
+
+            // With no format, the DateTime goes to the writer as-is and gets the serializer's
+            // default date format.
+            if (this.format == null)
+            {
+                writer.WriteValue(value);
+                return;
+            }
+
+            // With "yyyy-MM-dd", a date such as 5 March 2024 at 14:00 is written as "2024-03-05",
+            // and the time is dropped.
+            writer.WriteValue(dateValue.ToString(this.format));
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+
+namespace Dalledex.TrayApiClient.v100VBA
+{
+    /// <summary>
+    /// Exposes the library version to macro callers.
+    /// </summary>
+    [ProgId("ZaltaroTrayApiClient.ReleaseInformation")]
+    public static class ReleaseInformation
+    {
+        public static string Version { get => "1.0.26"; }
+    }
+}
