@@ -81,4 +81,57 @@ namespace Dalledex.TrayApiClient
             writer.WriteValue(dateValue.ToString(this.format));
         }
     }
+
+    public class NullDecimalConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(decimal);
+        }
+
+        /// <summary>
+        /// Null and "" become 0. Any other value is read as a number with the invariant culture,
+        /// so "12.50" gives 12.50.
+        /// </summary>
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.Value == null || reader.Value.ToString() == string.Empty)
+            {
+                return 0m;
+            }
+
+            return Convert.ToDecimal(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            writer.WriteValue(value);
+        }
+    }
+
+    public class NullIntConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(int);
+        }
+
+        /// <summary>
+        /// Null and "" become 0. Any other value is read as a number with the invariant culture.
+        /// </summary>
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.Value == null || reader.Value.ToString() == string.Empty)
+            {
+                return 0;
+            }
+
+            return Convert.ToInt32(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            writer.WriteValue(value);
+        }
+    }
 }

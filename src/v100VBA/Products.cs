@@ -1,3 +1,7 @@
+using Dalledex.TrayApiClient.v100;
+using Clients = Dalledex.TrayApiClient.v100.Clients;
+using Models = Dalledex.TrayApiClient.v100.Models;
+
 namespace Dalledex.TrayApiClient.v100VBA
 {
     /// <summary>

@@ -65,6 +65,11 @@ namespace Dalledex.TrayApiClient.v100.Clients
             this.accessToken = accessToken;
         }
 
+        public BaseClient(System.Uri baseAddress, string serviceEndpointName)
+            : this(baseAddress, serviceEndpointName, null)
+        {
+        }
+
         public string ServiceEndpoint
         {
             get

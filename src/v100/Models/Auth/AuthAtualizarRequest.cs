@@ -1,5 +1,4 @@
 using System;
-using Dalledex.TrayApiClient.Rest;
 
 namespace Dalledex.TrayApiClient.v100.Models.Auth
 {

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using Dalledex.TrayApiClient.Rest;
 
 namespace Dalledex.TrayApiClient.v100.Models.Auth
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Dalledex.TrayApiClient.Rest;
 
 namespace Dalledex.TrayApiClient.v100.Models.Meli
 {

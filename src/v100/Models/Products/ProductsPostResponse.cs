@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace Dalledex.TrayApiClient.v100.Models.Products
+{
+    /// <summary>
+    /// Answer to a product post: the API's code and message, and the new product's id.
+    /// </summary>
+    public class ProductsPostResponse
+    {
+        [JsonProperty(PropertyName = "code")]
+        public int Code { get; set; }
+
+        [JsonProperty(PropertyName = "message")]
+        public string Message { get; set; }
+
+        [JsonProperty(PropertyName = "id")]
+        public int Id { get; set; }
+    }
+}

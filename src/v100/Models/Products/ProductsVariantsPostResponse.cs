@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace Dalledex.TrayApiClient.v100.Models.Products
+{
+    /// <summary>
+    /// Answer to a variant post: the API's code and message, and the new variant's id.
+    /// </summary>
+    public class ProductsVariantsPostResponse
+    {
+        [JsonProperty(PropertyName = "code")]
+        public int Code { get; set; }
+
+        [JsonProperty(PropertyName = "message")]
+        public string Message { get; set; }
+
+        [JsonProperty(PropertyName = "id")]
+        public int Id { get; set; }
+    }
+}
