@@ -44,9 +44,8 @@ namespace Dalledex.TrayApiClient.v100.Clients
 
         public async Task<ClientResponse<OrdersDadosCompletoGetResponse>> GetComplete(int id)
         {
-
-
-            return await GetAsync<OrdersDadosCompletoGetResponse>(ServicePath($"{id}/complete")).ConfigureAwait(false);
+            // The query overload, with no query of its own, is the one that sends the access token.
+            return await GetAsync<OrdersDadosCompletoGetResponse>(ServicePath($"{id}/complete"), (IUriQuery)null).ConfigureAwait(false);
         }
 
 
@@ -133,8 +132,7 @@ namespace Dalledex.TrayApiClient.v100.Clients
 
         public async Task<ClientResponse<OrdersPutResponse>> ChangeStatusAEnviar(int id)
         {
-            // The "%" is part of the exact key searched for in the status cache.
-            return await ChangeStatus(id, "A ENVIAR%").ConfigureAwait(false);
+            return await ChangeStatus(id, "A ENVIAR").ConfigureAwait(false);
         }
 
         public async Task<ClientResponse<OrdersPutResponse>> ChangeStatusAguardandoEnvio(int id)
