@@ -1,4 +1,3 @@
-using System;
 using Dalledex.TrayApiClient.v100;
 using Dalledex.TrayApiClient.v100VBA;
 using Xunit;

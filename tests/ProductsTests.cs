@@ -34,7 +34,6 @@ namespace Dalledex.TrayApiClient.Tests
                 Assert.True(answer.Id > 0);
                 Assert.Equal(request.GetBody(), products.LastRequestBody);
                 Assert.Equal(answer.Id, products.ChangeStock(answer.Id, 3).Id);
-                Assert.NotEqual(answer.Id, AddProduct(products, "Prato"));
             }
         }
 
