@@ -28,6 +28,7 @@ namespace Dalledex.TrayApiClient.Tests
                 var products = standIn.Products();
                 var request = products.CreateAddProductRequest();
                 request.Name = "Caneca";
+                request.RelatedCategories = "";
                 var answer = products.AddProduct(request.GetBody());
 
                 Assert.Equal(201, answer.Code);
@@ -46,6 +47,7 @@ namespace Dalledex.TrayApiClient.Tests
                 var id = AddProduct(products, "Caneca");
                 var request = products.CreateChangeProductRequest();
                 request.Name = "Caneca azul";
+                request.RelatedCategories = "";
 
                 var answer = products.ChangeProduct(id, request.GetBody());
                 Assert.Equal(200, answer.Code);
@@ -65,6 +67,7 @@ namespace Dalledex.TrayApiClient.Tests
                 Assert.Equal(200, answer.Code);
                 Assert.Equal(id, answer.Id);
                 Assert.Equal(12m, (decimal)Newtonsoft.Json.Linq.JObject.Parse(products.LastRequestBody)["stock"]);
+                Assert.Equal($"products/{id}", products.Client.ServicePath(id));
             }
         }
 
@@ -75,11 +78,14 @@ namespace Dalledex.TrayApiClient.Tests
             {
                 var products = standIn.Products();
                 var id = AddProduct(products, "Camiseta");
-                var request = new ProductsVariantsPostRequest() { ProductId = id, Price = 30m, Stock = 4 };
+                var request = new ProductsVariantsPostRequest() { ProductId = id, Price = 30m, Stock = 4, StartPromotion = new DateTime(2025, 1, 10, 9, 0, 0) };
                 request.Sku.Add(new ProductsVariantsPostRequest._Sku() { Type = "Cor", Value = "Azul" });
 
                 var answer = products.AddProductVariant(request);
                 Assert.Equal(201, answer.Code);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(products.LastRequestBody);
+                Assert.Equal("2025-01-10", (string)sent["start_promotion"]);
+                Assert.Equal(Newtonsoft.Json.Linq.JTokenType.Null, sent["end_promotion"].Type);
                 Assert.Equal(200, products.ChangeProductVariant(answer.Id, new ProductsVariantsPutRequest() { Stock = 2 }).Code);
                 request.ProductId = id + 100;
                 Assert.Throws<UnexpectedHttpStatusException>(() => products.AddProductVariant(request));
@@ -95,8 +101,9 @@ namespace Dalledex.TrayApiClient.Tests
                 var products = standIn.Products();
                 var variantId = products.AddProductVariant(new ProductsVariantsPostRequest() { ProductId = AddProduct(products, "Camiseta") }).Id;
 
-                var answer = products.ChangeProductVariant(variantId, new ProductsVariantsPutRequest() { Price = 35m, Stock = 1 });
+                var answer = products.ChangeProductVariant(variantId, new ProductsVariantsPutRequest() { Price = 35m, Stock = 1, EndPromotion = new DateTime(2025, 2, 1) });
                 Assert.Equal(200, answer.Code);
+                Assert.Equal("2025-02-01", (string)Newtonsoft.Json.Linq.JObject.Parse(products.LastRequestBody)["end_promotion"]);
                 Assert.Equal(variantId, answer.Id);
             }
         }

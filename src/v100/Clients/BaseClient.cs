@@ -98,11 +98,11 @@ namespace Dalledex.TrayApiClient.v100.Clients
         }
 
         /// <summary>
-        /// No collapse here, so the result contains "//", e.g. "products//5".
+        /// ServiceEndpoint already ends in a slash, so id 5 gives "products/5".
         /// </summary>
         public string ServicePath(int arg0)
         {
-            return $"{ServiceEndpoint}/{arg0}";
+            return $"{ServiceEndpoint}{arg0}";
         }
 
         public async System.Threading.Tasks.Task<ClientResponse<T>> GetAsync<T>(string servicePath, IUriQuery query, System.Net.SecurityProtocolType securityProtocol)

@@ -154,9 +154,9 @@ namespace Dalledex.TrayApiClient.v100.Models.Products
                     return;
                 _relatedCategories.Clear();
                 value = value.Trim();
-                // " 4,12 " becomes [4, 12]. An empty entry such as "4,,12", or an empty string,
-                // makes int.Parse throw after some IDs have already been added.
-                var relateds = value.Split(',');
+                // " 4,12 " becomes [4, 12]. Empty entries are skipped, so "" (the getter's value
+                // for no IDs) gives an empty list; a non-numeric entry makes int.Parse throw.
+                var relateds = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var related in relateds)
                 {
                     _relatedCategories.Add(int.Parse(related.Trim()));

@@ -152,9 +152,10 @@ namespace Dalledex.TrayApiClient.v100.Models.Products
                     return;
                 _relatedCategories.Clear();
                 value = value.Trim();
-                // "3, 7" becomes [3, 7], and the getter returns "3,7". An empty or non-numeric
-                // entry makes int.Parse throw, and the list is then left partly filled.
-                var relateds = value.Split(',');
+                // "3, 7" becomes [3, 7], and the getter returns "3,7". Empty entries are skipped,
+                // so "" gives an empty list; a non-numeric entry makes int.Parse throw, and the
+                // list is then left partly filled.
+                var relateds = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var related in relateds)
                 {
                     _relatedCategories.Add(int.Parse(related.Trim()));

@@ -99,11 +99,13 @@ namespace Dalledex.TrayApiClient.v100.Models.Products
         /// Data de início da promoção. Formato YYYY-MM-DD (valor aceito caso enviado em branco 0000-00-00)
         /// </summary>
         [JsonProperty("start_promotion")]
+        [JsonConverter(typeof(NullDateTimeConverter), "yyyy-MM-dd")]
         public DateTime StartPromotion { get; set; }
         /// <summary>
         /// Data de fim da promoção. Formato YYYY-MM-DD (valor aceito caso enviado em branco 0000-00-00)
         /// </summary>
         [JsonProperty("end_promotion")]
+        [JsonConverter(typeof(NullDateTimeConverter), "yyyy-MM-dd")]
         public DateTime EndPromotion { get; set; }
         /// <summary>
         /// Preço promocional.
