@@ -34,6 +34,13 @@ namespace Dalledex.TrayApiClient
                 return DateTime.MinValue;
             }
 
+            // Json.NET may have read an ISO text as a date already; it is kept as it is, since
+            // turning it back into text would follow the current culture.
+            if (reader.Value is DateTime)
+            {
+                return reader.Value;
+            }
+
             var dateValue = reader.Value.ToString();
             if (dateValue.Length < 10)
             {

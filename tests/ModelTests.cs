@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Dalledex.TrayApiClient.v100.Models.Meli;
 using Dalledex.TrayApiClient.v100.Models.Orders;
 using Dalledex.TrayApiClient.v100.Models.Products;
@@ -36,6 +37,26 @@ namespace Dalledex.TrayApiClient.Tests
             Assert.Equal(new DateTime(2026, 3, 5, 14, 0, 0), third.Date);
             Assert.Equal(7.25m, third.DiscountCoupon);
             Assert.Equal(42, third.IdQuotation);
+
+            var culture = CultureInfo.CurrentCulture;
+            var dayFirst = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dayFirst.DateTimeFormat.ShortDatePattern = "dd/MM/yyyy";
+            CultureInfo.CurrentCulture = dayFirst;
+            try
+            {
+                Assert.Equal(new DateTime(2026, 3, 5, 14, 0, 0), JsonConvert.DeserializeObject<_Order>(@"{""date"": ""2026-03-05T14:00:00""}").Date);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void AMacroCreatesReleaseInformationToReadTheVersion()
+        {
+            dynamic release = Activator.CreateInstance(typeof(v100VBA.ReleaseInformation));
+            Assert.Equal("1.0.26", (string)release.Version);
         }
 
         [Fact]

@@ -6,8 +6,8 @@ namespace Dalledex.TrayApiClient.v100VBA
     /// Exposes the library version to macro callers.
     /// </summary>
     [ProgId("ZaltaroTrayApiClient.ReleaseInformation")]
-    public static class ReleaseInformation
+    public class ReleaseInformation
     {
-        public static string Version { get => "1.0.26"; }
+        public string Version { get => "1.0.26"; }
     }
 }
