@@ -40,6 +40,7 @@ namespace Dalledex.TrayApiClient.Tests
             Assert.Equal(7, uploader.FileLength);
             Assert.Equal("image/png", uploader.MimeType);
             Assert.Equal(standIn.MediaAddress + "Image/12.345.678_0001-90/" + Path.GetFileName(file), uploader.Location);
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 
             Settings.UseEphemeralGet = true;
             uploader.Upload("12.345.678/0001-90", file);

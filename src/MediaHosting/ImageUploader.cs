@@ -65,7 +65,7 @@ namespace Dalledex.TrayApiClient.MediaHosting
             if (!file.Exists)
                 throw new FileNotFoundException("Arquivo não encontrado: " + file.FullName);
 
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             httpClient.BaseAddress = BaseAddress;
             // The Authorization header is sent only when a bearer is configured.
             if (!string.IsNullOrWhiteSpace(bearer))
@@ -73,7 +73,8 @@ namespace Dalledex.TrayApiClient.MediaHosting
                 httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + bearer);
             }
 
-            var content = new MultipartFormDataContent();
+            // Disposing the form disposes its parts, and with them the file's stream.
+            using var content = new MultipartFormDataContent();
             HttpContent fileContent = new StringContent("file");
             content.Add(fileContent, "file");
 
@@ -86,7 +87,7 @@ namespace Dalledex.TrayApiClient.MediaHosting
 
             content.Add(fileContent);
 
-            HttpResponseMessage response = await httpClient.PostAsync(ServicePath, content).ConfigureAwait(false);
+            using HttpResponseMessage response = await httpClient.PostAsync(ServicePath, content).ConfigureAwait(false);
             var data = response.Content.ReadAsStringAsync().Result;
 
             if (response == null) return null;
