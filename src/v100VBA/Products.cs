@@ -62,8 +62,7 @@ namespace Dalledex.TrayApiClient.v100VBA
         }
 
         /// <summary>
-        /// ErrorContent is not cleared here, so it can still hold the content of an earlier
-        /// failure.
+        /// Clears what an earlier call left, so every property describes the current call only.
         /// </summary>
         private void ResetState()
         {
@@ -71,6 +70,7 @@ namespace Dalledex.TrayApiClient.v100VBA
 
             this.ErrorCode = 0;
             this.ErrorMessage = string.Empty;
+            this.ErrorContent = string.Empty;
             this._lastSerializedBody = null;
         }
 
