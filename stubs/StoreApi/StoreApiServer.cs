@@ -26,7 +26,6 @@ namespace StoreApi
             var statuses = store["statuses"].AsArray().Select(s => s.AsObject()).ToList();
             var products = new Dictionary<int, JsonObject>();
             var variants = new Dictionary<int, JsonObject>();
-            var media = new Dictionary<string, byte[]>();
             var accessTokens = new HashSet<string>();
             var refreshTokens = new HashSet<string>();
             var nextId = 1;
@@ -236,9 +235,6 @@ namespace StoreApi
                 if (file == null)
                     return Results.Json(new JsonObject { ["message"] = "No file" }, statusCode: 400);
 
-                var content = new MemoryStream();
-                await file.CopyToAsync(content);
-                media[key + "/" + file.FileName] = content.ToArray();
                 if (!new FileExtensionContentTypeProvider().TryGetContentType(file.FileName, out var mimeType))
                     mimeType = "application/octet-stream";
 
@@ -246,7 +242,7 @@ namespace StoreApi
                 return Results.Json(new JsonObject
                 {
                     ["filename"] = file.FileName,
-                    ["length"] = content.Length,
+                    ["length"] = file.Length,
                     ["mimeType"] = mimeType,
                     ["uris"] = new JsonObject { ["get"] = get, ["getOnce"] = get + "?once=" + NewToken() },
                 }, statusCode: 201);
