@@ -11,7 +11,7 @@ namespace Dalledex.TrayApiClient.v100.Models.Orders
         /// No JsonProperty, so Json.NET binds this by its own name, matched case-insensitively when
         /// deserializing.
         /// </summary>
-        public List<X> OrderStatuses { get; set; } = new List<X>();
+        public List<_OrderStatuses> OrderStatuses { get; set; } = new List<_OrderStatuses>();
 
         public int TotalStatusesInPage
         {
@@ -33,7 +33,7 @@ namespace Dalledex.TrayApiClient.v100.Models.Orders
     /// <summary>
     /// Each list entry wraps one status under an "OrderStatus" key.
     /// </summary>
-    public class X
+    public class _OrderStatuses
     {
         public _OrderStatus OrderStatus { get; set; }
     }
