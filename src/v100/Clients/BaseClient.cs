@@ -89,20 +89,20 @@ namespace Dalledex.TrayApiClient.v100.Clients
         /// Leading separators on the argument are trimmed and any doubled slash collapsed, so
         /// "products/" plus "variants" gives "products/variants".
         /// </summary>
-        public string ServicePath(string arg0)
+        public string ServicePath(string path)
         {
-            if (arg0 == null)
-                throw new System.ArgumentNullException(nameof(arg0));
+            if (path == null)
+                throw new System.ArgumentNullException(nameof(path));
 
-            return ($"{ServiceEndpoint}/{arg0.TrimStart('/').TrimStart('\\')}").Replace("//", "/");
+            return ($"{ServiceEndpoint}/{path.TrimStart('/').TrimStart('\\')}").Replace("//", "/");
         }
 
         /// <summary>
         /// ServiceEndpoint already ends in a slash, so id 5 gives "products/5".
         /// </summary>
-        public string ServicePath(int arg0)
+        public string ServicePath(int id)
         {
-            return $"{ServiceEndpoint}{arg0}";
+            return $"{ServiceEndpoint}{id}";
         }
 
         public async System.Threading.Tasks.Task<ClientResponse<T>> GetAsync<T>(string servicePath, IUriQuery query, System.Net.SecurityProtocolType securityProtocol)
