@@ -33,11 +33,8 @@ namespace Dalledex.TrayApiClient.v100.Models.Orders
         [JsonProperty("customer_note")]
         public string CustomerNote { get; set; }
 
-        /// <summary>
-        /// JSON name is partner_id even though the property name differs.
-        /// </summary>
         [JsonProperty("partner_id")]
-        public int? ParnterId { get; set; }
+        public int? PartnerId { get; set; }
 
         public string GetBody()
         {
