@@ -59,7 +59,7 @@ namespace Dalledex.TrayApiClient
 
             // Any other text is parsed with the invariant culture, so a malformed value throws
             // FormatException out of deserialization.
-            return DateTime.Parse(reader.Value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            return DateTime.Parse(dateValue, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

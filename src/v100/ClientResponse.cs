@@ -58,11 +58,10 @@ namespace Dalledex.TrayApiClient.v100
             var content = await httpResponseMessage.Content.ReadAsStringAsync();
             if (httpStatusCode == 200 || httpStatusCode == 201)
             {
-                var content_ = await httpResponseMessage.Content.ReadAsStringAsync();
                 // An empty body deserializes to null, which leaves HasBodyObject false even on
                 // success.
-                var obj = JsonConvert.DeserializeObject<T>(content_);
-                return new ClientResponse<T>(httpStatusCode, content_, obj);
+                var obj = JsonConvert.DeserializeObject<T>(content);
+                return new ClientResponse<T>(httpStatusCode, content, obj);
             }
             else
             {

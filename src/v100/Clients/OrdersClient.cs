@@ -91,7 +91,7 @@ namespace Dalledex.TrayApiClient.v100.Clients
                     }
 
                     //Faz a baixa de 30 em 30
-                    int totalPages = response.HasBodyObject ? (int)Math.Ceiling((decimal)response.BodyObject.Paging.Total / (decimal)limit) : 0;
+                    int totalPages = response.HasBodyObject ? (int)Math.Ceiling((decimal)response.BodyObject.Paging.Total / limit) : 0;
 
                     while(page <= totalPages)
                     {

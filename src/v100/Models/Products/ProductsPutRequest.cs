@@ -111,7 +111,7 @@ namespace Dalledex.TrayApiClient.v100.Models.Products
         /// Indica se o produto está ativo.
         /// </summary>
         [JsonIgnore]
-        public bool IsAvailable { get { return this.Available == Convert.ToBoolean(1); } }
+        public bool IsAvailable { get { return this.Available; } }
         /// <summary>
         /// Disponibilidade: Necessário definir os dias de disponibilidade na loja.
         /// </summary>
